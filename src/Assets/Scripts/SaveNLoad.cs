@@ -1,0 +1,88 @@
+using System.IO;
+using UnityEngine.SceneManagement;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using UnityEngine;
+using System.Collections;
+using System;
+using System.Threading;
+
+//Class to save data
+[System.Serializable]
+public class Data
+{
+    [Header("Items to Save")]
+    public int currentScene;
+    public int amountOfEnemies;
+    public GameObject[] enemies;
+    public Vector3 playerPosition;
+    public Quaternion playerRotation;
+    public int healthRemaining;
+    public bool hasRemainedGrounded;
+    public Vector3 ObjectScale;
+}
+
+public class SaveNLoad : MonoBehaviour
+{
+    [Header("Scripts")]
+    public Data data = new Data();
+    public Player myPlayerScript = new Player();
+
+    [Header("Items")]
+    public string filePath;
+    public string filePath2;
+    public void SaveGame(string nameOfSave)
+    {
+        data.currentScene = SceneManager.GetActiveScene().buildIndex; //get current scene build index and save it in an int
+        data.enemies = GameObject.FindGameObjectsWithTag("Enemy"); //create an array and find all the enemies in the scene
+        data.amountOfEnemies = data.enemies.Length; //get the length and store it in an int
+        data.playerPosition = Enemy.player.transform.position; //use the player script inside the enemy script to save the players position as a vector3
+        data.playerRotation = Enemy.player.transform.rotation; //use the player script inside the enemy script to save the players rotation as a quaternion
+        data.healthRemaining = myPlayerScript.totalHealth;  //find the player's remaining health and save it as an int
+        data.hasRemainedGrounded = myPlayerScript.isGrounded;   //find if the player is grounded and save it as a bool
+        data.ObjectScale = myPlayerScript.scaleMe1.transform.localScale; //find the transform that the player collided with earlier in the game and save it as a vector3
+
+        //pause the game for 3 milliseconds
+        Thread.Sleep(3);
+
+        //save a json file and place the save name next to it for easier organization, and for potentially multiple save files
+        filePath2 = Application.persistentDataPath + "/Names.json";
+        filePath = Application.persistentDataPath + "/" + nameOfSave + ".json";
+        
+        //create a file, assign its type, and save the data from the index values above
+        File.Create(filePath).Dispose();
+        File.Create(filePath).Dispose();
+        File.Open(filePath, FileMode.OpenOrCreate).Dispose();
+        File.WriteAllText(filePath, JsonUtility.ToJson(data));
+        File.Open(filePath2, FileMode.OpenOrCreate).Dispose();
+        File.AppendAllText(filePath2, nameOfSave);
+    }
+
+    //load the saved file from the save and change all the in scene values to ones saved in the json file
+    public void LoadGame()
+    {
+        filePath2 = Application.persistentDataPath + "/Names.json";
+        string[] names = File.ReadAllText(filePath2).Split();
+        filePath = Application.persistentDataPath + "/" + names[0] + ".json";
+        Data newData = JsonUtility.FromJson<Data>(File.ReadAllText(filePath));
+
+        SceneManager.LoadScene(newData.currentScene);
+        myPlayerScript.player.transform.position = new Vector3(newData.playerPosition.x, newData.playerPosition.y, newData.playerPosition.z);
+        myPlayerScript.player.transform.rotation = new Quaternion(newData.playerRotation.x, newData.playerRotation.y, newData.playerRotation.z, newData.playerRotation.w);
+        myPlayerScript.totalHealth = newData.healthRemaining;
+        myPlayerScript.isGrounded = newData.hasRemainedGrounded;
+        myPlayerScript.scaleMe1.transform.localScale = new Vector3(newData.ObjectScale.x, newData.ObjectScale.y, newData.ObjectScale.z);
+        StartCoroutine(InstantiateEnemies());
+    }
+
+    //once the scene as fully loaded, instantiate the enemies that were saved
+    private IEnumerator InstantiateEnemies()
+    {
+        yield return new WaitForEndOfFrame();
+
+        for (int i = 0; i < data.amountOfEnemies; i++)
+        {
+            Instantiate(myPlayerScript.enemy, data.enemies[i].transform.position, data.enemies[i].transform.rotation);
+        }
+    }
+}
