@@ -55,7 +55,7 @@ public class SaveNLoad : MonoBehaviour
         File.Open(filePath, FileMode.OpenOrCreate).Dispose();
         File.WriteAllText(filePath, JsonUtility.ToJson(data));
         File.Open(filePath2, FileMode.OpenOrCreate).Dispose();
-        File.AppendAllText(filePath2, nameOfSave);
+        File.AppendAllText(filePath2, nameOfSave + " ");
     }
 
     //load the saved file from the save and change all the in scene values to ones saved in the json file

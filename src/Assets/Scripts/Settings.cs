@@ -120,6 +120,7 @@ namespace PlayerSettings
             File.Create(filePath).Dispose();
 
             StreamWriter writer = new StreamWriter(filePath, false);
+            writer.NewLine = "\r\n";
             writer.WriteLine(currentDifficulty);
             writer.WriteLine(musicOn);
             writer.WriteLine(SFXOn);
