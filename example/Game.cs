@@ -89,9 +89,7 @@ public static class Game
                     i++;
                     break;
                 default:
-                    Input.keysDown.Clear();
-                    Input.mouseButtons.Clear();
-                    Input.axes.Clear();
+                    Input.Clear();
                     return false;
             }
         }

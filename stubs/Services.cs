@@ -28,7 +28,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => mouseButtons.Contains(button);
 
-        internal static void Clear()
+        public static void Clear()
         {
             keysDown.Clear();
             mouseButtons.Clear();
