@@ -64,13 +64,13 @@ public static class Game
         for (int i = 0; i < frames; i++)
         {
             Engine.Frame();
-            if (SceneManager.GetActiveScene().name != laidOut)
+            if (SceneManager.loading)
                 LayOut();
         }
         return Screen();
     }
 
-    // keys pressed, the left mouse button held, movement and a mouse turn, for the next frame
+    // keys pressed, the left mouse button held (pressed when not held the frame before), movement and a mouse turn, for the next frame
     static bool ReadInput(string[] words)
     {
         for (int i = 0; i < words.Length; i++)
@@ -136,6 +136,7 @@ public static class Game
     static void LayOut()
     {
         Engine.Clear();
+        SceneManager.loading = false;
         laidOut = SceneManager.GetActiveScene().name;
         if (laidOut == "Settings")
             SettingsScreen();
@@ -173,7 +174,7 @@ public static class Game
         player.enemy.AddComponent<Collider>();
         Tagged("Ground");
         Tagged("Ender").AddComponent<Collider>().isTrigger = true;
-        Tagged("ScaleMe");
+        player.scaleMe1 = Tagged("ScaleMe");
         Object.Instantiate(player.enemy, new Vector3(0, 0, 30), Quaternion.identity);
         var spawner = new GameObject("Spawner").AddComponent<Spawner>();
         spawner.transform.position = new Vector3(30, 0, 30);

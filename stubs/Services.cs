@@ -26,7 +26,17 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetMouseButton(int button) => mouseButtons.Contains(button);
+        static readonly HashSet<int> mouseButtonsBefore = new HashSet<int>();
+
+        // pressed in this frame, not held since the frame before
+        public static bool GetMouseButtonDown(int button) => mouseButtons.Contains(button) && !mouseButtonsBefore.Contains(button);
+
+        internal static void NextFrame()
+        {
+            mouseButtonsBefore.Clear();
+            mouseButtonsBefore.UnionWith(mouseButtons);
+            Clear();
+        }
 
         public static void Clear()
         {
@@ -108,10 +118,13 @@ namespace UnityEngine.SceneManagement
         public static string[] buildList = { };
         static int active;
 
+        // set by LoadScene, even of the active scene; the host then loads the scene anew, as Unity does on the next frame
+        public static bool loading;
+
         public static Scene GetActiveScene() => new Scene { buildIndex = active, name = buildList[active] };
 
-        public static void LoadScene(int sceneBuildIndex) => active = sceneBuildIndex;
+        public static void LoadScene(int sceneBuildIndex) => (active, loading) = (sceneBuildIndex, true);
 
-        public static void LoadScene(string sceneName) => active = Array.IndexOf(buildList, sceneName);
+        public static void LoadScene(string sceneName) => LoadScene(Array.IndexOf(buildList, sceneName));
     }
 }

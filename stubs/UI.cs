@@ -9,7 +9,18 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls += call;
 
-        public void Invoke() => calls?.Invoke();
+        // as in Unity, a listener's exception is logged and the game goes on
+        public void Invoke()
+        {
+            try
+            {
+                calls?.Invoke();
+            }
+            catch (System.Exception e)
+            {
+                Debug.Log(e.GetType().Name + ": " + e.Message);
+            }
+        }
     }
 }
 

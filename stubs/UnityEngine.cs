@@ -34,6 +34,16 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) => Engine.objects.Remove(obj as GameObject);
+
+        // destroys the object once t seconds of game time have passed
+        public static void Destroy(Object obj, float t) => Engine.routines.Add(DestroyAfter(obj, t));
+
+        static IEnumerator DestroyAfter(Object obj, float t)
+        {
+            for (; t > 0; t -= Time.deltaTime)
+                yield return null;
+            Destroy(obj);
+        }
     }
 
     public class GameObject : Object
@@ -148,7 +158,7 @@ namespace UnityEngine
                 if (routine.MoveNext())
                     routines.Add(routine);
             }
-            Input.Clear();
+            Input.NextFrame();
         }
 
         static List<MonoBehaviour> Behaviours() =>

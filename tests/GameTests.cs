@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -56,7 +57,7 @@ public class GameTests
     [Fact]
     public void SpawnerAddsEnemiesAtTheDifficultysPaceAndNotWhilePaused()
     {
-        Play("click Difficulty", "click Difficulty", "click Difficulty", "click Difficulty", "click Continue", "frames 490");
+        Play("click Difficulty", "click Difficulty", "click Difficulty", "click Difficulty", "click Continue", "frames 240");
         Assert.Equal(1, Count("Enemy"));
         Play("frames 10");
         Assert.Equal(2, Count("Enemy"));
@@ -69,9 +70,9 @@ public class GameTests
     {
         Play("click Continue");
         var enemy = First("Enemy").transform;
-        float distance = enemy.position.z;
+        var before = enemy.position;
         Play("");
-        Assert.True(enemy.position.z < distance);
+        Assert.Equal(before.z - 0.02f, enemy.position.z, 4);
         Assert.True(enemy.forward.z < -0.99f);
         Play("esc");
         var paused = enemy.position;
@@ -96,11 +97,11 @@ public class GameTests
     [Fact]
     public void BulletsFlyForwardOnlyWhileNotPausedAndDropACoinAboveTheEnemyTheyHit()
     {
-        Play("click Continue", "fire");
+        Play("click Continue", "fire", "fire");
         Assert.Equal(1, Count("Bullet"));
         var bullet = First("Bullet").transform;
         Play("frames 2");
-        Assert.Equal(new Vector3(0, 0, 2), bullet.position);
+        Assert.Equal(new Vector3(0, 0, 6), bullet.position);
         Play("touch Bullet Ground");
         Assert.Equal(0, Count("Coin"));
         var hit = bullet.position;
@@ -109,6 +110,8 @@ public class GameTests
         Assert.Equal(hit + new Vector3(0, 4, 0), First("Coin").transform.position);
         Play("esc", "fire");
         Assert.Equal(1, Count("Bullet"));
+        Play("esc", "frames 245");
+        Assert.Equal(0, Count("Bullet"));
     }
 
     [Fact]
@@ -140,23 +143,24 @@ public class GameTests
         Assert.EndsWith("Escape pauses [Back]", Play("esc", "click Controls").Split('\n')[0]);
         Assert.EndsWith("| Paused [Resume] [Save] [Load] [Controls] [Main Menu]", Play("click Back").Split('\n')[0]);
         Assert.DoesNotContain("Paused", Play("click Resume"));
-        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal((1f, CursorLockMode.Locked), (Time.timeScale, Cursor.lockState));
     }
 
     [Fact]
     public void LoadBringsBackWhatSaveWrote()
     {
-        Play("click Continue", "touch Ground", "esc", "click Save", "click Save");
-        var (position, rotation) = (Player.transform.position, Player.transform.rotation);
-        Assert.True(File.Exists(folder + "/Save.json"));
+        Play("click Difficulty", "click Difficulty", "click Difficulty", "click Difficulty", "click Continue", "frames 250",
+            "fire", "touch Bullet Enemy", "touch Coin", "w turn 10", "touch Enemy", "touch Ground", "esc", "click Save", "click Save");
+        var (position, rotation, enemy) = (Player.transform.position, Player.transform.rotation, First("Enemy").transform.position);
         Assert.Equal("Save Save ", File.ReadAllText(folder + "/Names.json"));
-        Play("esc", "w turn 10", "touch Enemy", "fire", "touch Bullet Enemy", "touch Coin", "esc", "click Load");
+        Game.Start();
+        Play("click Continue", "esc", "click Load");
         Assert.Equal(position, Player.transform.position);
         Assert.Equal(rotation, Player.transform.rotation);
-        Assert.Equal(5f, Player.healthBar.value);
+        Assert.Equal(4f, Player.healthBar.value);
         Assert.True(Player.isGrounded);
-        Assert.Equal(new Vector3(1, 1, 1), First("ScaleMe").transform.localScale);
-        Assert.Equal(1, Count("Enemy"));
+        Assert.Equal(new Vector3(2, 2, 2), First("ScaleMe").transform.localScale);
+        Assert.Equal(new[] { enemy }, GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.transform.position));
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class Bullet : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Translate(0, 0, 1);
+        transform.Translate(0, 0, 100 * Time.deltaTime);
     }
 
     public void OnCollisionEnter(Collision collision)

@@ -16,7 +16,7 @@ public class Enemy : MonoBehaviour
         if (Time.timeScale == 1)
         {
             transform.LookAt(player.transform);
-            transform.Translate(.01f, 0, .01f);
+            transform.Translate(Time.deltaTime, 0, Time.deltaTime);
         }
     }
 }

@@ -65,7 +65,7 @@ public class PauseMenu : MonoBehaviour
         loadButton.gameObject.SetActive(false);
         controlsButton.gameObject.SetActive(false);
         mainMenuButton.gameObject.SetActive(false);
-        Cursor.lockState = CursorLockMode.None;
+        Cursor.lockState = CursorLockMode.Locked;
         isPaused = false;
     }
 

@@ -61,9 +61,9 @@ public class Player : MonoBehaviour
             SceneManager.LoadScene("GameOver");
         }
 
-        if (Input.GetMouseButton(0) && Time.timeScale == 1)
+        if (Input.GetMouseButtonDown(0) && Time.timeScale == 1)
         {
-            Instantiate(bullet.gameObject, transform.position, transform.rotation);
+            Destroy(Instantiate(bullet.gameObject, transform.position, transform.rotation), 5);
         }
 
     }

@@ -15,6 +15,8 @@ public class Data
     public int currentScene;
     public int amountOfEnemies;
     public GameObject[] enemies;
+    public Vector3[] enemyPositions;
+    public Quaternion[] enemyRotations;
     public Vector3 playerPosition;
     public Quaternion playerRotation;
     public int healthRemaining;
@@ -31,11 +33,22 @@ public class SaveNLoad : MonoBehaviour
     [Header("Items")]
     public string filePath;
     public string filePath2;
+    public static bool loading; //true while the scene of a loaded save loads
+
+    //the scene loads on the next frame and replaces this scene's objects, so the new scene's SaveNLoad finishes the load
+    private void Start()
+    {
+        if (loading)
+            LoadGame();
+    }
+
     public void SaveGame(string nameOfSave)
     {
         data.currentScene = SceneManager.GetActiveScene().buildIndex; //get current scene build index and save it in an int
         data.enemies = GameObject.FindGameObjectsWithTag("Enemy"); //create an array and find all the enemies in the scene
         data.amountOfEnemies = data.enemies.Length; //get the length and store it in an int
+        data.enemyPositions = Array.ConvertAll(data.enemies, enemy => enemy.transform.position); //save where each enemy is, as the enemies themselves can't be saved
+        data.enemyRotations = Array.ConvertAll(data.enemies, enemy => enemy.transform.rotation);
         data.playerPosition = Enemy.player.transform.position; //use the player script inside the enemy script to save the players position as a vector3
         data.playerRotation = Enemy.player.transform.rotation; //use the player script inside the enemy script to save the players rotation as a quaternion
         data.healthRemaining = myPlayerScript.totalHealth;  //find the player's remaining health and save it as an int
@@ -66,23 +79,31 @@ public class SaveNLoad : MonoBehaviour
         filePath = Application.persistentDataPath + "/" + names[0] + ".json";
         Data newData = JsonUtility.FromJson<Data>(File.ReadAllText(filePath));
 
-        SceneManager.LoadScene(newData.currentScene);
+        loading = !loading;
+        if (loading)
+        {
+            SceneManager.LoadScene(newData.currentScene);
+            return;
+        }
         myPlayerScript.player.transform.position = new Vector3(newData.playerPosition.x, newData.playerPosition.y, newData.playerPosition.z);
         myPlayerScript.player.transform.rotation = new Quaternion(newData.playerRotation.x, newData.playerRotation.y, newData.playerRotation.z, newData.playerRotation.w);
         myPlayerScript.totalHealth = newData.healthRemaining;
         myPlayerScript.isGrounded = newData.hasRemainedGrounded;
         myPlayerScript.scaleMe1.transform.localScale = new Vector3(newData.ObjectScale.x, newData.ObjectScale.y, newData.ObjectScale.z);
-        StartCoroutine(InstantiateEnemies());
+        StartCoroutine(InstantiateEnemies(newData));
     }
 
     //once the scene as fully loaded, instantiate the enemies that were saved
-    private IEnumerator InstantiateEnemies()
+    private IEnumerator InstantiateEnemies(Data newData)
     {
         yield return new WaitForEndOfFrame();
 
-        for (int i = 0; i < data.amountOfEnemies; i++)
+        //the saved enemies take the place of the ones the scene starts with
+        foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+            Destroy(enemy);
+        for (int i = 0; i < newData.amountOfEnemies; i++)
         {
-            Instantiate(myPlayerScript.enemy, data.enemies[i].transform.position, data.enemies[i].transform.rotation);
+            Instantiate(myPlayerScript.enemy, newData.enemyPositions[i], newData.enemyRotations[i]);
         }
     }
 }

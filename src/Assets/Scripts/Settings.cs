@@ -27,7 +27,7 @@ namespace PlayerSettings
         public void Start()
         {
             File.Create(Application.persistentDataPath + "/Settings.json").Dispose();
-            File.Create(Application.persistentDataPath + "/Names.json").Dispose();
+            File.Open(Application.persistentDataPath + "/Names.json", FileMode.OpenOrCreate).Dispose();
             if (SceneManager.GetActiveScene().buildIndex == 1)
             {
                 currentDifficulty = difficulty[difficultyIndex];

@@ -19,8 +19,8 @@ public class Spawner : MonoBehaviour
         //when time scale equals 1
         if(Time.timeScale == 1)
         {
-            //increment timer every frame
-            timer += .01f;
+            //increment timer by the seconds each frame takes
+            timer += Time.deltaTime;
 
             //Instantiate Enemies
             if (timer >= 60 && HUD.settings[0] == "Easy")
