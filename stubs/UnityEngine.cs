@@ -59,8 +59,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
-
         public void SetActive(bool value) => activeSelf = value;
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();

@@ -63,7 +63,7 @@ public class Player : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0) && Time.timeScale == 1)
         {
-            Destroy(Instantiate(bullet.gameObject, transform.position, transform.rotation), 5);
+            Destroy(Instantiate(bullet, transform.position, transform.rotation), 5);
         }
 
     }
