@@ -85,11 +85,11 @@ public class SaveNLoad : MonoBehaviour
             SceneManager.LoadScene(newData.currentScene);
             return;
         }
-        myPlayerScript.player.transform.position = new Vector3(newData.playerPosition.x, newData.playerPosition.y, newData.playerPosition.z);
-        myPlayerScript.player.transform.rotation = new Quaternion(newData.playerRotation.x, newData.playerRotation.y, newData.playerRotation.z, newData.playerRotation.w);
+        myPlayerScript.player.transform.position = newData.playerPosition;
+        myPlayerScript.player.transform.rotation = newData.playerRotation;
         myPlayerScript.totalHealth = newData.healthRemaining;
         myPlayerScript.isGrounded = newData.hasRemainedGrounded;
-        myPlayerScript.scaleMe1.transform.localScale = new Vector3(newData.ObjectScale.x, newData.ObjectScale.y, newData.ObjectScale.z);
+        myPlayerScript.scaleMe1.transform.localScale = newData.ObjectScale;
         StartCoroutine(InstantiateEnemies(newData));
     }
 
