@@ -64,7 +64,6 @@ public class SaveNLoad : MonoBehaviour
         
         //create a file, assign its type, and save the data from the index values above
         File.Create(filePath).Dispose();
-        File.Create(filePath).Dispose();
         File.Open(filePath, FileMode.OpenOrCreate).Dispose();
         File.WriteAllText(filePath, JsonUtility.ToJson(data));
         File.Open(filePath2, FileMode.OpenOrCreate).Dispose();
