@@ -23,10 +23,10 @@ namespace UnityEngine
         public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static readonly HashSet<int> mouseButtons = new HashSet<int>();
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        static readonly HashSet<int> mouseButtonsBefore = new HashSet<int>();
 
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        static readonly HashSet<int> mouseButtonsBefore = new HashSet<int>();
 
         // pressed in this frame, not held since the frame before
         public static bool GetMouseButtonDown(int button) => mouseButtons.Contains(button) && !mouseButtonsBefore.Contains(button);
